@@ -55,7 +55,7 @@ namespace PsychoticBathtub.Gameplay
             _spriteFrameAnimation.Stop();
         }
 
-        public virtual void OnPointerClick(PointerEventData eventData)
+        public override void OnPointerClick(PointerEventData eventData)
         {
             // This make sure that we are not interacting with something that is currently on transit
             if (_spriteFader.IsFading)

@@ -32,10 +32,10 @@ namespace PsychoticBathtub.Sprite
             if (_spriteComponent == null)
             {
                 _spriteComponent = new GenericSpriteComponent(this);
+                // Taken once, before Start sets the alpha to 0, so FadeIn returns to the sprite's
+                // own alpha.
+                _defaultColor = _spriteComponent.Color;
             }
-            // Runs on every access, so _defaultColor follows the current color, including mid
-            // fade, and FadeIn targets that alpha.
-            _defaultColor = _spriteComponent.Color;
             return _spriteComponent;
         }
     }
@@ -126,8 +126,7 @@ namespace PsychoticBathtub.Sprite
 
     public void FadeIn35( float duration = 0f )
     {
-        // Sets the target alpha to 0.35, but the property getter resets _defaultColor when Fade
-        // runs.
+        // Makes 0.35 the alpha that this and later FadeIns go to.
         _defaultColor.a = 0.35f;
         FadeIn(duration);
     }
