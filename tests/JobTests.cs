@@ -133,6 +133,7 @@ namespace PsychoticBathtub.Tests
         {
             StoryNode node = MakeNode( new GameObject( "Steps" ), _game.Find( "Choices" ),
                 Set( Set( new UnloadSceneAction(), "scene", "Bathroom" ), "blocking", true ),
+                Set( new UnloadSceneAction(), "blocking", true ),
                 new UnhideChoicesAction(),
                 Set( new TriggerStoryNodeAction(), "storyNodeName", "Nowhere" ) );
             StoryManager.Get().TriggerNode( node );
@@ -140,7 +141,7 @@ namespace PsychoticBathtub.Tests
             Assert.False( Shown( "Choices" ) );
             Run( "wait 0.1" );
             Assert.True( Shown( "Choices" ) );
-            Assert.Contains( "Nowhere", EngineHost.Errors.Single() );
+            Assert.Contains( "Nowhere", EngineHost.Errors.Last() );
         }
 
         [Fact]
@@ -189,13 +190,14 @@ namespace PsychoticBathtub.Tests
         [Theory]
         [InlineData( true, LoopCycle.Loop, "12301" )]
         [InlineData( true, LoopCycle.PingPong, "1232101" )]
-        [InlineData( false, LoopCycle.Loop, "12333" )]
-        public void FramesLoopPingPongOrPlayOnceStoppingOnTheLast( bool loop, LoopCycle loopCycle, string expected )
+        [InlineData( false, LoopCycle.Loop, "12331" )]
+        public void FramesLoopPingPongOrPlayOnceStoppingOnTheLastTillPlayedAgain( bool loop, LoopCycle loopCycle, string expected )
         {
             SpriteFrameAnimation animation = Animation( loop, loopCycle );
             string shown = Frame( animation );
             while (shown.Length < expected.Length)
             {
+                animation.Play();
                 EngineHost.RunFrame( 1f / 60f );
                 shown += Frame( animation );
             }

@@ -117,6 +117,7 @@ namespace PsychoticBathtub.Sprite
         }
 
         _isFading = true;
+        _fadeTween?.Kill();
         _fadeTween = DOFade( alpha, duration );
         _fadeTween.onComplete = () =>
         {

@@ -124,6 +124,7 @@ namespace PsychoticBathtub.Sprite
             }
             yield return new WaitForSeconds( frameTime );
         }
+        _animateCoroutine = null;
     }
     
     private int ChangeFrame( int frameIndex )

@@ -32,7 +32,7 @@ namespace PsychoticBathtub.Story.Actions
             {
                 // Waits one frame at a time until the unload operation reports done, so later
                 // steps see the scene already gone.
-                while (!asyncLoad.isDone)
+                while (asyncLoad != null && !asyncLoad.isDone)
                     yield return null;
             }
         }
