@@ -141,7 +141,7 @@ namespace PsychoticBathtub.Tests
             Assert.False( Shown( "Choices" ) );
             Run( "wait 0.1" );
             Assert.True( Shown( "Choices" ) );
-            Assert.Contains( "Nowhere", EngineHost.Errors.Last() );
+            Assert.Contains( "Nowhere", EngineHost.Errors.Skip( 1 ).Single() );
         }
 
         [Fact]
