@@ -17,10 +17,10 @@ namespace PsychoticBathtub.Story.Actions
         {
             // Passing true lets the search find the bathtub while its object is inactive, which is
             // the state this step expects.
-            var bathub = Object.FindObjectOfType<Bathtub>(true);
-            if (bathub != null)
+            var bathtub = Object.FindObjectOfType<Bathtub>(true);
+            if (bathtub != null)
             {
-                bathub.gameObject.SetActive(true);
+                bathtub.gameObject.SetActive(true);
             }
             
             yield return null;
@@ -28,10 +28,10 @@ namespace PsychoticBathtub.Story.Actions
 
         protected override void OnReset()
         {
-            var bathub = Object.FindObjectOfType<Bathtub>(true);
-            if (bathub != null)
+            var bathtub = Object.FindObjectOfType<Bathtub>(true);
+            if (bathtub != null)
             {
-                bathub.gameObject.SetActive(false);
+                bathtub.gameObject.SetActive(false);
             }
         }
     }

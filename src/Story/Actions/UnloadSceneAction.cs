@@ -27,12 +27,12 @@ namespace PsychoticBathtub.Story.Actions
         
         protected override IEnumerator Execute()
         {
-            var asyncLoad = SceneManager.UnloadSceneAsync(scene);
+            var asyncUnload = SceneManager.UnloadSceneAsync(scene);
             if (blocking)
             {
                 // Waits one frame at a time until the unload operation reports done, so later
                 // steps see the scene already gone.
-                while (asyncLoad != null && !asyncLoad.isDone)
+                while (asyncUnload != null && !asyncUnload.isDone)
                     yield return null;
             }
         }
