@@ -17,7 +17,7 @@ namespace PsychoticBathtub.Gameplay
         [SerializeField]
         private Color defaultColor = new Color( 1f, 1f, 1f, 0.35f );
         [SerializeField]
-        private Color activeColor  = new Color( 1f, 1f, 1f, 1f );
+        private Color activeColor  = Color.white;
 
         #region Private Fields
         
