@@ -52,7 +52,7 @@ namespace PsychoticBathtub.Sprite
     {
         if (_spriteComponent == null)
         { 
-            var ignore = SpriteComponent;
+            _ = SpriteComponent;
         }
     }
     
