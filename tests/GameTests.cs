@@ -16,13 +16,13 @@ using static PsychoticBathtub.Example.ExampleGame;
 namespace PsychoticBathtub.Tests
 {
     /// <summary>
-    /// The jobs, run with the example's commands on its scene or on objects built as it builds them.
+    /// What the scripts do, run with the example's commands on its scene or on objects built as it builds them.
     /// </summary>
-    public class JobTests
+    public class GameTests
     {
         private readonly ExampleGame _game;
 
-        public JobTests()
+        public GameTests()
         {
             EngineHost.Clear();
             _game = new ExampleGame();
